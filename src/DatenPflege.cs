@@ -73,7 +73,7 @@ namespace Kovula
 		private int dpiFaktorX;
 		private int dpiFaktorY;
 
-		private System.ComponentModel.ComponentResourceManager resDP = new System.ComponentModel.ComponentResourceManager(typeof(Kovula.DatenPflege));
+		private System.ComponentModel.ComponentResourceManager resDP = new System.ComponentModel.ComponentResourceManager(typeof(DatenPflege));
 
 		/// <summary>
 		/// Normaler Konstruktor (von VS.NET generiert)
