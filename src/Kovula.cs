@@ -168,7 +168,7 @@ namespace Kovula
 					// loaded.
 					if (datMeldung == DialogResult.No)
 					{
-						System.Windows.Forms.Application.Exit();
+						Environment.Exit(0);
 					}
 					else
 					{
@@ -200,7 +200,7 @@ namespace Kovula
 						}
 						else
 						{
-							System.Windows.Forms.Application.Exit();
+							Environment.Exit(0);
 						}
 						// The new row is the only one, so it becomes the detail row at index 0.
 						rowNr = 0;
@@ -329,7 +329,7 @@ namespace Kovula
 			}
 			else
 			{
-				Application.Exit();
+				Environment.Exit(0);
 			}
 		}
 
