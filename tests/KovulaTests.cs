@@ -113,6 +113,13 @@ namespace Kovula.Tests
 			return Formular.Feld<DataTable>(kovula, "dtKovula");
 		}
 
+		// Ein Klick in die Zeile des Grids.
+		private static void Waehlen(Kovula kovula, int zeile)
+		{
+			Formular.Feld<DataGrid>(kovula, "dataGrid1").CurrentCell = new DataGridCell(zeile, 0);
+			Formular.Aufruf(kovula, "dataGrid1Click");
+		}
+
 		private static Color Farbe(Kovula kovula, DateTime tag)
 		{
 			Label[] zellen = Formular.Feld<Label[]>(kovula, "lbX");
@@ -170,9 +177,7 @@ namespace Kovula.Tests
 		{
 			using (Kovula kovula = VierZyklen())
 			{
-				DataGrid grid = Formular.Feld<DataGrid>(kovula, "dataGrid1");
-				grid.CurrentCell = new DataGridCell(3, 0);
-				Formular.Aufruf(kovula, "dataGrid1Click");
+				Waehlen(kovula, 3);
 				Formular.ImDialog<DatenPflege>(dialog =>
 				{
 					Formular.Feld<TextBox>(dialog, "txbBem").Text = "geändert";
@@ -190,9 +195,7 @@ namespace Kovula.Tests
 		{
 			using (Kovula kovula = VierZyklen())
 			{
-				DataGrid grid = Formular.Feld<DataGrid>(kovula, "dataGrid1");
-				grid.CurrentCell = new DataGridCell(1, 0);
-				Formular.Aufruf(kovula, "dataGrid1Click");
+				Waehlen(kovula, 1);
 
 				Assert.Equal(1, Formular.Feld<int>(kovula, "rowNr"));
 				Assert.Equal("b", Formular.Feld<ArrayList>(kovula, "alDetail")[7]);
