@@ -79,6 +79,13 @@ namespace Kovula
 				// the viewer.
 				pHelp.StartInfo.FileName= System.IO.Path.Combine(pathHelp,"Kovula.htm");
 				pHelp.StartInfo.Verb	= "open";
+				// Mono's shell start never reaches xdg-open, so outside Windows it is called directly.
+				if (Environment.OSVersion.Platform == PlatformID.Unix)
+				{
+					pHelp.StartInfo.Arguments	= "\"" + pHelp.StartInfo.FileName + "\"";
+					pHelp.StartInfo.FileName	= "xdg-open";
+					pHelp.StartInfo.UseShellExecute	= false;
+				}
 				pHelp.Start();
 			}
 			catch(Exception err)

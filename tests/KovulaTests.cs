@@ -56,16 +56,32 @@ namespace Kovula.Tests
 		}
 
 		// Beantwortet den nächsten modalen Dialog vom Typ T aus dessen eigener Nachrichtenschleife.
-		public static void ImDialog<T>(Action<T> antwort) where T : Form
+		public static Timer ImDialog<T>(Action<T> antwort) where T : Form
+		{
+			return Beantworten(offen => offen is T, offen => antwort((T)offen));
+		}
+
+		// Klickt in der nächsten Frage (Monos MessageBox-Formular) den Knopf mit dieser Antwort.
+		public static Timer Frage(DialogResult antwort)
+		{
+			return Beantworten(offen => offen.GetType().FullName.EndsWith("MessageBox+MessageBoxForm"), frage =>
+			{
+				foreach (Control knopf in frage.Controls)
+				{
+					if (knopf is Button && knopf.Text == antwort.ToString()) ((Button)knopf).PerformClick();
+				}
+			});
+		}
+
+		private static Timer Beantworten(Predicate<Form> passt, Action<Form> antwort)
 		{
 			Timer timer = new Timer();
 			timer.Interval = 50;
 			timer.Tick += delegate
 			{
-				foreach (Form offen in Application.OpenForms)
+				foreach (Form dialog in Application.OpenForms)
 				{
-					T dialog = offen as T;
-					if (dialog != null && dialog.Visible)
+					if (passt(dialog) && dialog.Visible)
 					{
 						timer.Stop();
 						try
@@ -81,6 +97,7 @@ namespace Kovula.Tests
 				}
 			};
 			timer.Start();
+			return timer;
 		}
 	}
 
@@ -306,6 +323,85 @@ namespace Kovula.Tests
 				Formular.Aufruf(kovula, "mnuAbout_Click");
 
 				Assert.Contains("Version: " + typeof(Kovula).Assembly.GetName().Version, info);
+			}
+		}
+
+		[Fact]
+		public void HilfeGibtSeiteAnXdgOpen()
+		{
+			// xdg-open ruft ohne Desktop-Betrachter $BROWSER auf; dieser kopiert die Seite.
+			string kopie = Path.Combine(Path.GetTempPath(), "kovula-hilfe.htm");
+			File.Delete(kopie);
+			Environment.SetEnvironmentVariable("BROWSER", "cp %s " + kopie);
+			// Ein Fehlerfenster wird mit OK beantwortet, damit der Test scheitert statt hängt.
+			using (Kovula kovula = VierZyklen())
+			using (Formular.Frage(DialogResult.OK))
+			{
+				Formular.ImDialog<InfoScreen>(dialog => Formular.Aufruf(dialog, "BtnHelpClick"));
+				Formular.Aufruf(kovula, "mnuAbout_Click");
+			}
+
+			string seite = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Formular.DatDatei()), "Kovula.htm"));
+			for (int i = 0; i < 50 && !(File.Exists(kopie) && File.ReadAllText(kopie) == seite); i++)
+			{
+				System.Threading.Thread.Sleep(100);
+			}
+			Assert.Equal(seite, File.ReadAllText(kopie));
+		}
+
+		[Fact]
+		public void ErsterStartLegtErstenZyklusAn()
+		{
+			File.Delete(Formular.DatDatei());
+			Formular.Frage(DialogResult.Yes);
+			Formular.ImDialog<DatenPflege>(dialog =>
+			{
+				Formular.Aufruf(dialog, "BtnRunClick");
+				Formular.Aufruf(dialog, "MnuUpdate_Click");
+			});
+			using (Kovula kovula = new Kovula())
+			{
+				kovula.Show();
+				Application.DoEvents();
+
+				Assert.Equal(1, Tabelle(kovula).Rows.Count);
+				Assert.Equal("28", Tabelle(kovula).Rows[0]["Anz"]);
+			}
+		}
+
+		[Fact]
+		public void SchliessenMitJaSpeichert()
+		{
+			Kovula kovula = VierZyklen();
+			Tabelle(kovula).Rows[1]["Bem"] = "zu";
+			Formular.Frage(DialogResult.Yes);
+			kovula.Close();
+
+			Assert.Equal(Formular.Zeile(new DateTime(2026, 2, 2), 14, 15, 29, "zu"), File.ReadAllLines(Formular.DatDatei())[1]);
+		}
+
+		[Fact]
+		public void AbbrechenFragtUndBehaeltAlteBemerkung()
+		{
+			using (Kovula kovula = VierZyklen())
+			{
+				DialogResult nachNein = DialogResult.Abort, nachJa = DialogResult.Abort;
+				Waehlen(kovula, 2);
+				Formular.ImDialog<DatenPflege>(dialog =>
+				{
+					Formular.Feld<TextBox>(dialog, "txbBem").Text = "verworfen";
+					Formular.Frage(DialogResult.No);
+					Formular.Aufruf(dialog, "MnuCancel_Click");
+					nachNein = dialog.DialogResult;
+					Formular.Frage(DialogResult.Yes);
+					Formular.Aufruf(dialog, "MnuCancel_Click");
+					nachJa = dialog.DialogResult;
+				});
+				Formular.Aufruf(kovula, "mnuDetail_Click");
+
+				Assert.Equal(DialogResult.None, nachNein);
+				Assert.Equal(DialogResult.No, nachJa);
+				Assert.Equal("c", Tabelle(kovula).Rows[2]["Bem"]);
 			}
 		}
 	}
