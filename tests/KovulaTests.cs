@@ -56,9 +56,9 @@ namespace Kovula.Tests
 		}
 
 		// Beantwortet den nächsten modalen Dialog vom Typ T aus dessen eigener Nachrichtenschleife.
-		public static Timer ImDialog<T>(Action<T> antwort) where T : Form
+		public static void ImDialog<T>(Action<T> antwort) where T : Form
 		{
-			return Beantworten(offen => offen is T, offen => antwort((T)offen));
+			Beantworten(offen => offen is T, offen => antwort((T)offen));
 		}
 
 		// Klickt in der nächsten Frage (Monos MessageBox-Formular) den Knopf mit dieser Antwort.
