@@ -466,6 +466,7 @@ namespace Kovula
 			// 1, 192 gives 2 and 131 gives round(1.36) = 1.
 			dpiFaktorX			= Convert.ToInt32 (Math.Round(g.DpiX / 96));
 			dpiFaktorY			= Convert.ToInt32 (Math.Round(g.DpiY / 96));
+			g.Dispose();
 		}
 
 		#region DiffTageBerechnung
@@ -488,23 +489,21 @@ namespace Kovula
 			int			lsMon		= ls.Month;
 			int			nsMon		= ns.Month;
 			int			lsYea		= ls.Year;
+			int			nsYea		= ns.Year;
 			// For the same month, the result is a plain day difference, e.g. 3rd to 29th gives 26.
-			if(lsMon == nsMon)
+			if(lsMon == nsMon && lsYea == nsYea)
 			{
 				diffTage		= nsTag - lsTag;
 			}
-			else if(lsMon == (nsMon - 1) || (lsMon == 12 && nsMon == 1))
+			else if((lsMon == (nsMon - 1) && lsYea == nsYea) || (lsMon == 12 && nsMon == 1 && lsYea + 1 == nsYea))
 			{
 				diffTage		= DateTime.DaysInMonth(lsYea,lsMon) - lsTag + nsTag;
 			}
 			else
 			{
-				// AddMonths rolls December into January of the next year. This branch adds exactly
-				// one full month after the old start, e.g. 30 Jan to 2 Mar in a leap year gives 1
-				// + 29 + 2 = 32.
-				DateTime	fm			= new DateTime(lsYea,lsMon,1).AddMonths(1);
-				diffTage		= DateTime.DaysInMonth(lsYea,lsMon) - lsTag + 
-					DateTime.DaysInMonth(fm.Year,fm.Month) + nsTag;
+				// Any longer span counts the calendar days between both starts, years and the
+				// months between included, e.g. 30 Jan to 2 Mar in a leap year gives 32.
+				diffTage		= (ns.Date - ls.Date).Days;
 			}
 		}
 		#endregion
@@ -568,9 +567,9 @@ namespace Kovula
 				// Abfangen, wenn der neue Starttermin in der Vergangenheit dokumentiert wird, obwohl der alte Zyklus noch aktiv ist
 				else if(LetzterStartTag >=  dtpStart.Value)
 				{
-					// After the message, the code below still runs, with diffTage keeping its
-					// previous value.
+					// After the message the day count and target date stay as they are.
 					MessageBox.Show(resDP.GetString ("mbTermin"));
+					return;
 				}
 				else
 				{

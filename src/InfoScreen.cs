@@ -27,6 +27,8 @@ namespace Kovula
 		/// </summary>
 		public InfoScreen()
 		{
+			// Without a path, Kovula.htm is looked for in the working directory.
+			pathHelp = String.Empty;
 			//
 			// Required for Windows Form Designer support
 			//
@@ -39,8 +41,8 @@ namespace Kovula
 		/// <param name="path">Pfad für das Hilfsprogramm-->verminderte Funktionalität für WM_SmartphonePocketPC :-(</param>
 		public InfoScreen( string path )
 		{
-			// Stored before InitializeComponent. The parameterless constructor leaves pathHelp and
-			// meineVersion null.
+			// Stored before InitializeComponent. The parameterless constructor leaves pathHelp empty
+			// and meineVersion null.
 			pathHelp = path;
 			Assembly				thisExe;
 			// The version must be read before InitializeComponent, because lblInfo's text is built
@@ -87,6 +89,7 @@ namespace Kovula
 					pHelp.StartInfo.UseShellExecute	= false;
 				}
 				pHelp.Start();
+				pHelp.Dispose();
 			}
 			catch(Exception err)
 			{

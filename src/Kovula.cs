@@ -100,6 +100,7 @@ namespace Kovula
 			// and all pixel constants are multiplied by it.
 			dpiFaktorX = Convert.ToInt32(Math.Round(meinGraph.DpiX / 96));
 			dpiFaktorY = Convert.ToInt32(Math.Round(meinGraph.DpiY / 96));
+			meinGraph.Dispose();
 			
 			neu = false;
 			wochentag = new string[7];
@@ -218,7 +219,7 @@ namespace Kovula
 						DataRow row		= dtKovula.NewRow();
 						string LineDay	= reader.ReadLine();
 
-						string[] strData = LineDay.Split('|');
+						string[] strData = LineDay.Split(new char[] {'|'}, 8);
 						row["Start"]	= strData[0];
 						row["Plan ES"]	= strData[1];
 						row["Ist ES"]	= strData[2];
@@ -353,8 +354,8 @@ namespace Kovula
 				StreamWriter sr = File.CreateText(fileToOpen);							
                 foreach (DataRow r in dtKovula.Rows)
 				{
-					// Field order must match the reader in DatenLaden, and a '|' inside a remark
-					// splits it into an extra field on the next load.
+					// Field order must match the reader in DatenLaden, which keeps a '|' inside a
+					// remark, the last field.
 					string LineDay = r["Start"] + "|" + r["Plan ES"] + "|" + r["Ist ES"] + "|" +
 						r["Ort"] +"|" + r["Anz"] +"|" + r["Ausp"] +"|" + r["VBl"] +"|" + r["Bem"];
 					sr.WriteLine(LineDay);
@@ -467,9 +468,9 @@ namespace Kovula
 		private void mnuNeu_Click(object sender, System.EventArgs e)
 		{
 			neu = false;
-			// The newest entry's start date is the reference for the new cycle; with an empty
-			// table this indexing throws outside the try block.
-			DateTime dtDetailDatum = Convert.ToDateTime(dataGrid1[(dtKovula.Rows.Count - 1), 0].ToString());
+			// The newest entry's start date is the reference for the new cycle; an empty table
+			// has none, so the minimal date stands for it as on the first start.
+			DateTime dtDetailDatum = (dtKovula.Rows.Count > 0) ? Convert.ToDateTime(dataGrid1[(dtKovula.Rows.Count - 1), 0].ToString()) : new DateTime(1, 1, 1);
 			try
 			{
 				DurchschnittBerechnen();
@@ -495,6 +496,7 @@ namespace Kovula
 						
 				}
 				dataPflege.Dispose();
+				DurchschnittBerechnen();
 				SondertageBerechnen();
 				KalenderAufbauen();
 			}
@@ -519,9 +521,9 @@ namespace Kovula
 			}
 			try
 			{
-				// Rows.Count - 2 is the row before the last one, so this needs at least two rows;
-				// with one row the exception is caught below and the dialog never opens.
-				dtVZ = Convert.ToDateTime(dataGrid1[(dtKovula.Rows.Count-2), 0].ToString());
+				// The start of the row before the selected one; the first row has none, so it gets
+				// the minimal date.
+				dtVZ = (rowNr > 0) ? Convert.ToDateTime(dataGrid1[(rowNr-1), 0].ToString()) : new DateTime(1, 1, 1);
 				DatenPflege dataPflege = new DatenPflege(durchschnitt, alDetail, iLast, dtVZ);
 				DialogResult frmDataResult;
 				frmDataResult = dataPflege.ShowDialog();
@@ -543,6 +545,9 @@ namespace Kovula
 				}
 
 				dataPflege.Dispose();
+				DurchschnittBerechnen();
+				SondertageBerechnen();
+				KalenderAufbauen();
 			}
 			catch(Exception ex)
 			{
@@ -846,6 +851,12 @@ namespace Kovula
 				pe.Graphics.DrawLine(penB, x[i] +(2 * dpiFaktorX), y[i] + (2 * dpiFaktorY),
 					x[i+1] + (2 * dpiFaktorX), y[i+1] + (2 * dpiFaktorX));
 			}
+			penR.Dispose();
+			penB.Dispose();
+			penS.Dispose();
+			brushR.Dispose();
+			brushS.Dispose();
+			fontA.Dispose();
 		}
 
 		private void btnWechselClick(object sender, System.EventArgs e)

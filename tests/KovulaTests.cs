@@ -187,6 +187,21 @@ namespace Kovula.Tests
 				Assert.Equal(neuerStart, Formular.Feld<DateTime[]>(kovula, "mensTage")[0]);
 				Assert.Equal(new DateTime(2026, 5, 14), Formular.Feld<DateTime[]>(kovula, "ovoTage")[0]);
 			}
+
+			// Alle Zeilen im Grid gelöscht: ohne vorherigen Start zählt der neue Zyklus 28 Tage.
+			using (Kovula kovula = Formular.Starten(Formular.Zeile(new DateTime(2026, 4, 1), 14, 14, 29, "")))
+			{
+				Tabelle(kovula).Rows[0].Delete();
+				Formular.ImDialog<DatenPflege>(dialog =>
+				{
+					Formular.Aufruf(dialog, "BtnRunClick");
+					Formular.Aufruf(dialog, "MnuUpdate_Click");
+				});
+				Formular.Aufruf(kovula, "mnuNeu_Click");
+
+				Assert.Equal(1, Tabelle(kovula).Rows.Count);
+				Assert.Equal("28", Tabelle(kovula).Rows[0]["Anz"]);
+			}
 		}
 
 		[Fact]
@@ -204,6 +219,20 @@ namespace Kovula.Tests
 
 				Assert.Equal("geändert", Tabelle(kovula).Rows[3]["Bem"]);
 				Assert.Equal(new DateTime(2026, 4, 1), Convert.ToDateTime(Tabelle(kovula).Rows[3]["Start"]));
+			}
+
+			// Der einzige Zyklus hat keinen vorherigen Start; ein Fehlerfenster wird mit OK beantwortet.
+			using (Kovula kovula = Formular.Starten(Formular.Zeile(new DateTime(2026, 4, 1), 14, 14, 29, "")))
+			using (Formular.Frage(DialogResult.OK))
+			{
+				Formular.ImDialog<DatenPflege>(dialog =>
+				{
+					Formular.Aufruf(dialog, "BtnRunClick");
+					Formular.Aufruf(dialog, "MnuUpdate_Click");
+				});
+				Formular.Aufruf(kovula, "mnuDetail_Click");
+
+				Assert.Equal("28", Tabelle(kovula).Rows[0]["Anz"]);
 			}
 		}
 
@@ -331,7 +360,9 @@ namespace Kovula.Tests
 		{
 			// xdg-open ruft ohne Desktop-Betrachter $BROWSER auf; dieser kopiert die Seite.
 			string kopie = Path.Combine(Path.GetTempPath(), "kovula-hilfe.htm");
+			string kopieOhnePfad = Path.Combine(Path.GetTempPath(), "kovula-hilfe-ohne-pfad.htm");
 			File.Delete(kopie);
+			File.Delete(kopieOhnePfad);
 			Environment.SetEnvironmentVariable("BROWSER", "cp %s " + kopie);
 			// Ein Fehlerfenster wird mit OK beantwortet, damit der Test scheitert statt hängt.
 			using (Kovula kovula = VierZyklen())
@@ -341,12 +372,26 @@ namespace Kovula.Tests
 				Formular.Aufruf(kovula, "mnuAbout_Click");
 			}
 
-			string seite = File.ReadAllText(Path.Combine(Path.GetDirectoryName(Formular.DatDatei()), "Kovula.htm"));
-			for (int i = 0; i < 50 && !(File.Exists(kopie) && File.ReadAllText(kopie) == seite); i++)
+			// Ohne Pfad sucht Hilfe die Seite im Arbeitsverzeichnis.
+			string verzeichnis = Path.GetDirectoryName(Formular.DatDatei());
+			Environment.CurrentDirectory = verzeichnis;
+			Environment.SetEnvironmentVariable("BROWSER", "cp %s " + kopieOhnePfad);
+			using (InfoScreen ohnePfad = new InfoScreen())
+			using (Formular.Frage(DialogResult.OK))
 			{
-				System.Threading.Thread.Sleep(100);
+				ohnePfad.Show();
+				Formular.Aufruf(ohnePfad, "BtnHelpClick");
 			}
-			Assert.Equal(seite, File.ReadAllText(kopie));
+
+			string seite = File.ReadAllText(Path.Combine(verzeichnis, "Kovula.htm"));
+			foreach (string datei in new string[] { kopie, kopieOhnePfad })
+			{
+				for (int i = 0; i < 50 && !(File.Exists(datei) && File.ReadAllText(datei) == seite); i++)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
+				Assert.Equal(seite, File.ReadAllText(datei));
+			}
 		}
 
 		[Fact]
