@@ -95,7 +95,7 @@ namespace Kovula
 			{
 				// The message repeats the combined path so the user can see which file could not
 				// be opened.
-				MessageBox.Show(err.Message + " Pfad: " + System.IO.Path.Combine(pathHelp,"Kovula.htm").ToString());
+				MessageBox.Show(err.Message + " Pfad: " + System.IO.Path.Combine(pathHelp,"Kovula.htm"));
 			}
 		}
 
@@ -118,24 +118,24 @@ namespace Kovula
 			this.lblTitel.Font = new System.Drawing.Font("Tahoma", 12F, System.Drawing.FontStyle.Bold);
 			this.lblTitel.Location = new System.Drawing.Point(5, 5);
 			this.lblTitel.Size = new System.Drawing.Size(230, 20);
-            this.lblTitel.Text = (resources.GetString("lblTitel.Text"));
+            this.lblTitel.Text = resources.GetString("lblTitel.Text");
 			this.lblTitel.TextAlign = System.Drawing.ContentAlignment.TopCenter;
 			// 
 			// lblInfo
 			// 
 			this.lblInfo.Location = new System.Drawing.Point(10, 35);
 			this.lblInfo.Size = new System.Drawing.Size(220, 175);
-            this.lblInfo.Text = (resources.GetString("lblInfo1.Text")
+            this.lblInfo.Text = resources.GetString("lblInfo1.Text")
                                     + "\neMail: kontakt@werkzeuge.example \n\nVersion: "
                                     + meineVersion + "\n\n"
                                     + resources.GetString("lblInfo2.Text") + "\n\n"
-                                    + resources.GetString("lblInfo3.Text"));
+                                    + resources.GetString("lblInfo3.Text");
 			// 
 			// btnHelp
 			// 
 			this.btnHelp.Location = new System.Drawing.Point(50, 225);
 			this.btnHelp.Size = new System.Drawing.Size(50, 28);
-            this.btnHelp.Text = (resources.GetString("btnHelp.Text"));
+            this.btnHelp.Text = resources.GetString("btnHelp.Text");
             this.btnHelp.Click += new System.EventHandler(this.BtnHelpClick);
 			// 
 			// InfoScreen

@@ -391,7 +391,7 @@ namespace Kovula
 					}
 					// The mean covers every row, not only the charted ones; e.g. lengths 27, 28
 					// and 30 give about 28.33.
-					durchschnitt = (double)durch / (double)dtKovula.Rows.Count;
+					durchschnitt = (double)durch / dtKovula.Rows.Count;
 				}
 			}
 			catch(Exception e)
@@ -585,7 +585,7 @@ namespace Kovula
 					berJahr = ersterTag.Year;
 				}
                 
-				if ((int)ersterTag.DayOfWeek != 0)
+				if (ersterTag.DayOfWeek != DayOfWeek.Sunday)
 				{
 					// For a first that falls Tuesday to Saturday, going back (DayOfWeek - 2) days
 					// from the last day of the previous month lands on a Monday; e.g. the first on
