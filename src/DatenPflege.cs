@@ -128,7 +128,6 @@ namespace Kovula
 			txtPTermin		= resDP.GetString("lblPTermin.Text");
 			dsTage			= Math.Round(ds);
 			txbTage.Text	= Convert.ToString(dsTage);
-			alWork			= new ArrayList();
 			alWork			= alItem;
 
 			// Positional layout of alItem: 0 start, 1 target-date text, 2 actual date, 3 location,

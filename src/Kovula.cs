@@ -183,7 +183,6 @@ namespace Kovula
 						frmDataResult = dataPflege.ShowDialog();
 						if (frmDataResult == DialogResult.Yes)
 						{
-							alGetDat = new ArrayList();
 							alGetDat = dataPflege.GetDaten();
 
 							DataRow row = dtKovula.NewRow();
@@ -479,7 +478,6 @@ namespace Kovula
 				frmDataResult = dataPflege.ShowDialog();
 				if (frmDataResult == DialogResult.Yes)
 				{
-					alGetDat = new ArrayList();
 					alGetDat = dataPflege.GetDaten();
 
 					DataRow row = dtKovula.NewRow();
@@ -529,7 +527,6 @@ namespace Kovula
 				frmDataResult = dataPflege.ShowDialog();
 				if (frmDataResult == DialogResult.Yes)
 				{
-					alGetDat = new ArrayList();
 					alGetDat = dataPflege.GetDaten();
 
 					dataGrid1[rowNr, 0]	 = alGetDat[0];
