@@ -109,16 +109,16 @@ namespace Kovula
 			// ShortestDayNames begins with Sunday; it is rotated here so that index 0 is Monday
 			// and Sunday lands at 6, matching the Monday-first calendar grid and the weekend
 			// colouring of lbW[5] and lbW[6].
-			foreach (string daysOfWeek in dtfi.ShortestDayNames)
+			foreach (string tagName in dtfi.ShortestDayNames)
 			{
 				if (zaehler == 0)
 				{
-					wochentag[6] = daysOfWeek;
+					wochentag[6] = tagName;
 					zaehler++;
 				}
 				else
 				{
-					wochentag[(zaehler - 1)] = daysOfWeek;
+					wochentag[(zaehler - 1)] = tagName;
 					zaehler++;
 				}
 			}
@@ -350,16 +350,16 @@ namespace Kovula
 		{
 			try
 			{
-				StreamWriter sr = File.CreateText(fileToOpen);							
+				StreamWriter writer = File.CreateText(fileToOpen);							
                 foreach (DataRow r in dtKovula.Rows)
 				{
 					// Field order must match the reader in DatenLaden, which keeps a '|' inside a
 					// remark, the last field.
 					string LineDay = r["Start"] + "|" + r["Plan ES"] + "|" + r["Ist ES"] + "|" +
 						r["Ort"] +"|" + r["Anz"] +"|" + r["Ausp"] +"|" + r["VBl"] +"|" + r["Bem"];
-					sr.WriteLine(LineDay);
+					writer.WriteLine(LineDay);
 				}
-				sr.Close(); 
+				writer.Close(); 
 			}
 			catch(Exception e)
 			{
@@ -383,14 +383,14 @@ namespace Kovula
 				else
 				{
 					durchschnitt = 0;
-					int durch = 0;
+					int summe = 0;
 					foreach (DataRow r in dtKovula.Rows)
 					{
-						durch += Convert.ToInt32(r["Anz"]);
+						summe += Convert.ToInt32(r["Anz"]);
 					}
 					// The mean covers every row, not only the charted ones; e.g. lengths 27, 28
 					// and 30 give about 28.33.
-					durchschnitt = (double)durch / dtKovula.Rows.Count;
+					durchschnitt = (double)summe / dtKovula.Rows.Count;
 				}
 			}
 			catch(Exception e)
@@ -674,9 +674,9 @@ namespace Kovula
 
 				if (mnuSST.Checked) 
 				{
-                    foreach (DateTime od in sstTage)
+                    foreach (DateTime sd in sstTage)
 					{
-						if (od == arTag)
+						if (sd == arTag)
 						{
 							lbX[i].BackColor = Color.CornflowerBlue;
 						}
@@ -1093,7 +1093,7 @@ namespace Kovula
 			// pnlDiagramm
 			// 
 			this.pnlDiagramm.Location = new System.Drawing.Point(2, 25);
-			this.pnlDiagramm.Name = "pnKalender";
+			this.pnlDiagramm.Name = "pnlDiagramm";
 			this.pnlDiagramm.Size = new System.Drawing.Size(232, 215);
 			this.pnlDiagramm.TabIndex = 3;
 			this.pnlDiagramm.BackColor = System.Drawing.Color.Linen;
